@@ -2,7 +2,7 @@ using Xunit;
 
 public class EngineTests
 {
-	const int White = 0, Black = 1, Pawn = 0, Rook = 3, Queen = 4, King = 5, PromPawn = 6, Empty = 10;
+	const int White = 0, Black = 1, Pawn = 0, Knight = 1, Rook = 3, Queen = 4, King = 5, PromPawn = 6, Empty = 10;
 
 	static LogikaAI Begin()
 	{
@@ -35,7 +35,6 @@ public class EngineTests
 
 		byte[] unit = (byte[])ai.Unit.Clone();
 		int hash = ai.Hash;
-		Assert.False(ai.Move(5, 5, Pawn));
 		// The rook on 20 gives check: a drop must block it.
 		Assert.False(ai.Move(35, 35, Pawn));
 		Assert.True(ai.Move(36, 36, Pawn));
@@ -46,7 +45,7 @@ public class EngineTests
 	}
 
 	[Fact]
-	public void AMoveThatLeavesTheKingAttackedIsRefusedAndChangesNothing()
+	public void AMoveThatLeavesTheKingAttackedOrAPawnDropOnTheFarRowIsRefused()
 	{
 		LogikaAI ai = Begin();
 		// The black rook takes the column of the white king, and a white queen steps in between.
@@ -54,6 +53,7 @@ public class EngineTests
 		byte[] unit = (byte[])ai.Unit.Clone();
 		int hash = ai.Hash;
 		Assert.False(ai.Move(52, 51, Empty));
+		Assert.False(ai.Move(5, 5, Pawn));
 		Assert.Equal(unit, ai.Unit);
 		Assert.Equal((White, hash, 0), (ai.Side, ai.Hash, ai.SPly));
 		Assert.True(ai.Move(52, 44, Empty));
@@ -81,13 +81,15 @@ public class EngineTests
 		Assert.Equal((36, 28), (ai.PriVari[0, 0].From, ai.PriVari[0, 0].To));
 		Assert.Equal(0, ai.SPly);
 
-		// Black's king alone in the corner; a queen dropped in front of it, held by a pawn, mates.
+		// Black's king in the corner; a queen dropped in front of it, held by a pawn, mates, which is
+		// worth more than the knight the white king could take.
 		for (int i = 0; i < 64; i++)
 		{
 			ai.Unit[i] = Empty;
 			ai.Color[i] = 2;
 		}
 		(ai.Unit[0], ai.Color[0], ai.Unit[63], ai.Color[63], ai.Unit[16], ai.Color[16]) = (King, Black, King, White, Pawn, White);
+		(ai.Unit[54], ai.Color[54]) = (Knight, Black);
 		ai.Hand[White, Queen] = 1;
 		ai.GenMov(false);
 		ai.Think();

@@ -62,21 +62,23 @@ public class SceneTests
 		IDisposable interval = EasyTimer.SetInterval(() => Interlocked.Increment(ref again), 10);
 		Thread.Sleep(300);
 		interval.Dispose();
-		int stopped = again;
 		Thread.Sleep(100);
+		int stopped = again;
+		Thread.Sleep(200);
 		Assert.Equal(1, once);
 		Assert.True(stopped > 2);
-		Assert.InRange(again, stopped, stopped + 1);
+		Assert.Equal(stopped, again);
 	}
 
 	[Fact]
 	public void APressMarksThePawnsSquareAndADragMovesOrGlidesBack()
 	{
 		Program.Build();
-		Program.Step(232, 260, true, false);
-		Assert.Equal(new[] { "GameController/Mark Mark (232, 343)" }, Shown("GameController"));
-
-		Program.Command("drag 312 260 312 426");
+		Program.Command("click 232 260");
+		Program.Step(312, 260, true, false);
+		Assert.Equal(new[] { "GameController/Mark Mark (312, 343)" }, Shown("GameController"));
+		Program.Step(312, 426, false, false);
+		Program.Step(312, 426, false, true);
 		Program.Command("wait 40");
 		AssertBoardIsTheEngines();
 		Assert.Empty(Shown("GameController"));
@@ -115,6 +117,28 @@ public class SceneTests
 		Program.Command("wait 35");
 		Assert.Equal(0, Engine.Side);
 		Assert.True(GameObject.Find("GameController").GetComponent<GameScript>().isWhite);
+		AssertBoardIsTheEngines();
+	}
+
+	[Fact]
+	public void TheComputersDropFliesInFromTheBlackStack()
+	{
+		Program.Build();
+		// Black's king, checked by a rook along its column and hemmed in by a queen, has only the drops
+		// of its pawn in hand between them.
+		LogikaAI ai = Engine;
+		for (int i = 0; i < 64; i++)
+			(ai.Unit[i], ai.Color[i]) = (10, 2);
+		(ai.Unit[0], ai.Color[0], ai.Unit[56], ai.Color[56], ai.Unit[10], ai.Color[10], ai.Unit[63], ai.Color[63]) = (5, 1, 3, 0, 4, 0, 5, 0);
+		(ai.Hand[1, 0], ai.Side) = (1, 1);
+		ai.GenMov(false);
+		GameObject.Find("GameController").GetComponent<GameScript>().PaintScene(true);
+		Program.Command("click 949 299");
+		Program.Command("wait 5");
+		Assert.Equal(2, Shown("BlackStack/Pawn").Length);
+		Program.Command("wait 35");
+		Assert.Equal((0, 0), (ai.Unit[ai.PriVari[0, 0].To], ai.PriVari[0, 0].To % 8));
+		Assert.Empty(Shown("BlackStack"));
 		AssertBoardIsTheEngines();
 	}
 }
