@@ -169,7 +169,7 @@ public class ItemDragScript : MonoBehaviour {
 				}
 			}else{
 				// normal move on a board
-				if(startFieldID != -1 && logikaScript.Move((uint)startFieldID, (uint)endFieldID, 10)){
+				if(startFieldID != -1 && logikaScript.Move((uint)startFieldID, (uint)endFieldID, (byte) LogikaAI.Cunit.Empty)){
 					sceneScript.isValidMove = true;					
 					logikaScript.SPly = 0;
 					
